@@ -1,0 +1,6 @@
+using XLua;
+/// <summary>
+/// 充值回调
+/// </summary>
+[CSharpCallLua]
+public delegate void PurchaseSucc(string result,string itemID);
