@@ -470,6 +470,10 @@ public class PlatformWrapper : MonoBehaviour {
 
     public void SaveCameraTextureAlbum(string fileName, string filePath)
     {
+        using (var SDKTool = new AndroidJavaObject("com.sydavik.xxzzmj.SDKTool"))
+        {
+            SDKTool.CallStatic("SaveCameraTextureAlbum", fileName, filePath);
+        }
     }
 
 
@@ -486,6 +490,10 @@ public class PlatformWrapper : MonoBehaviour {
 
      public void StartLocationService()
      {
+        using (var SDKTool = new AndroidJavaObject("com.sydavik.xxzzmj.SDKTool"))
+        {
+            SDKTool.CallStatic("StartLocationService");
+        }
      }
 
 

@@ -92,6 +92,8 @@ public class TouchEventCom : EventTrigger
     /// <param name="data"></param>
     public override void OnPointerDown(PointerEventData data)
     {
+        if (clickBeginEvent != null)
+            clickBeginEvent.Invoke(data);
         if (pointerDownEvent == null)
             return;
 
@@ -116,6 +118,8 @@ public class TouchEventCom : EventTrigger
     /// <param name="data"></param>
     public override void OnPointerUp(PointerEventData data)
     {
+        if (clickEndEvent != null)
+            clickEndEvent.Invoke(data);
         if (pointerUpEvent == null)
             return;
 

@@ -13,7 +13,7 @@ namespace CompleteProject
 
         void Start()
         {
-
+            InitializePurchasing();
         }
 
         public void InitializePurchasing()

@@ -25,14 +25,14 @@ namespace XLua.CSObjectWrap
 			Utils.EndObjectRegister(type, L, translator, null, null, null, null, null);
 
             Utils.BeginClassRegister(type, L, null, 5, 0, 0);
-            Utils.RegisterObject(L, translator, LuaAPI.LUA_REGISTRYINDEX, "AssetsDirectory", DG.Tweening.Core.DOTweenSettings.SettingsLocation.AssetsDirectory);
-            Utils.RegisterObject(L, translator, LuaAPI.LUA_REGISTRYINDEX, "DOTweenDirectory", DG.Tweening.Core.DOTweenSettings.SettingsLocation.DOTweenDirectory);
-            Utils.RegisterObject(L, translator, LuaAPI.LUA_REGISTRYINDEX, "DemigiantDirectory", DG.Tweening.Core.DOTweenSettings.SettingsLocation.DemigiantDirectory);
-            Utils.RegisterObject(L, translator, LuaAPI.LUA_REGISTRYINDEX, "UnderlyingSystemType", typeof(DG.Tweening.Core.DOTweenSettings.SettingsLocation));
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "AssetsDirectory", DG.Tweening.Core.DOTweenSettings.SettingsLocation.AssetsDirectory);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "DOTweenDirectory", DG.Tweening.Core.DOTweenSettings.SettingsLocation.DOTweenDirectory);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "DemigiantDirectory", DG.Tweening.Core.DOTweenSettings.SettingsLocation.DemigiantDirectory);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "UnderlyingSystemType", typeof(DG.Tweening.Core.DOTweenSettings.SettingsLocation));
 			
 			
 			
-			Utils.RegisterFunc(L, LuaAPI.LUA_REGISTRYINDEX, "__CastFrom", __CastFrom);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             Utils.EndClassRegister(type, L, translator);
         }
 		

@@ -25,13 +25,13 @@ namespace XLua.CSObjectWrap
 			Utils.EndObjectRegister(type, L, translator, null, null, null, null, null);
 
             Utils.BeginClassRegister(type, L, null, 4, 0, 0);
-            Utils.RegisterObject(L, translator, LuaAPI.LUA_REGISTRYINDEX, "None", DG.Tweening.Core.Enums.UpdateNotice.None);
-            Utils.RegisterObject(L, translator, LuaAPI.LUA_REGISTRYINDEX, "RewindStep", DG.Tweening.Core.Enums.UpdateNotice.RewindStep);
-            Utils.RegisterObject(L, translator, LuaAPI.LUA_REGISTRYINDEX, "UnderlyingSystemType", typeof(DG.Tweening.Core.Enums.UpdateNotice));
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "None", DG.Tweening.Core.Enums.UpdateNotice.None);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "RewindStep", DG.Tweening.Core.Enums.UpdateNotice.RewindStep);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "UnderlyingSystemType", typeof(DG.Tweening.Core.Enums.UpdateNotice));
 			
 			
 			
-			Utils.RegisterFunc(L, LuaAPI.LUA_REGISTRYINDEX, "__CastFrom", __CastFrom);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             Utils.EndClassRegister(type, L, translator);
         }
 		

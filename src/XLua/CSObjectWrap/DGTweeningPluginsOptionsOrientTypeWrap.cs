@@ -25,15 +25,15 @@ namespace XLua.CSObjectWrap
 			Utils.EndObjectRegister(type, L, translator, null, null, null, null, null);
 
             Utils.BeginClassRegister(type, L, null, 6, 0, 0);
-            Utils.RegisterObject(L, translator, LuaAPI.LUA_REGISTRYINDEX, "None", DG.Tweening.Plugins.Options.OrientType.None);
-            Utils.RegisterObject(L, translator, LuaAPI.LUA_REGISTRYINDEX, "ToPath", DG.Tweening.Plugins.Options.OrientType.ToPath);
-            Utils.RegisterObject(L, translator, LuaAPI.LUA_REGISTRYINDEX, "LookAtTransform", DG.Tweening.Plugins.Options.OrientType.LookAtTransform);
-            Utils.RegisterObject(L, translator, LuaAPI.LUA_REGISTRYINDEX, "LookAtPosition", DG.Tweening.Plugins.Options.OrientType.LookAtPosition);
-            Utils.RegisterObject(L, translator, LuaAPI.LUA_REGISTRYINDEX, "UnderlyingSystemType", typeof(DG.Tweening.Plugins.Options.OrientType));
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "None", DG.Tweening.Plugins.Options.OrientType.None);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "ToPath", DG.Tweening.Plugins.Options.OrientType.ToPath);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "LookAtTransform", DG.Tweening.Plugins.Options.OrientType.LookAtTransform);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "LookAtPosition", DG.Tweening.Plugins.Options.OrientType.LookAtPosition);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "UnderlyingSystemType", typeof(DG.Tweening.Plugins.Options.OrientType));
 			
 			
 			
-			Utils.RegisterFunc(L, LuaAPI.LUA_REGISTRYINDEX, "__CastFrom", __CastFrom);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             Utils.EndClassRegister(type, L, translator);
         }
 		
