@@ -34,6 +34,17 @@ public static class Game
     /// </summary>
     public static string Start(string[] args, string[] lines, bool keepData = false)
     {
+        var input = new BlockingCollection<string>();
+        foreach (var line in lines)
+        {
+            input.Add(line);
+        }
+        input.CompleteAdding();
+        return Start(args, input, keepData);
+    }
+
+    public static string Start(string[] args, BlockingCollection<string> input, bool keepData = false)
+    {
         Engine.Reset();
         if (!keepData || Data == null)
         {
@@ -44,12 +55,6 @@ public static class Game
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         AndroidJavaObject.Calls.Clear();
         Program.Configure(args.Concat(new[] { "--assets", Assets, "--data", Data }).ToArray());
-        var input = new BlockingCollection<string>();
-        foreach (var line in lines)
-        {
-            input.Add(line);
-        }
-        input.CompleteAdding();
         return Capture(() => Program.Run(input));
     }
 

@@ -14,7 +14,7 @@ namespace MelmeLix
         /// <summary>
         /// The app's own version number, compared with the server's minimumVer and permissionsVer.
         /// </summary>
-        public static string CsVersion = "1";
+        public static string CsVersion = "100";
 
         public static string GetCsVersion()
         {

@@ -1,41 +1,26 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing; the store is not rebuilt): a store that sells the products added to it and answers unpaid unless a test approves payment.
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using UnityEngine;
 
 namespace UnityEngine.Purchasing
 {
     public enum ProductType
     {
-        Consumable,
-        NonConsumable,
-        Subscription
+        Consumable
     }
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable,
-        NoProductsAvailable,
-        AppNotKnown
     }
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable,
-        ExistingPurchasePending,
-        ProductUnavailable,
-        SignatureInvalid,
-        UserCancelled,
-        PaymentDeclined,
-        DuplicateTransaction,
-        Unknown
+        PaymentDeclined
     }
 
     public enum PurchaseProcessingResult
     {
-        Complete,
-        Pending
+        Complete
     }
 
     public interface IStoreListener
@@ -53,82 +38,54 @@ namespace UnityEngine.Purchasing
         void InitiatePurchase(string productId);
     }
 
-    public interface IStoreExtension
-    {
-    }
-
-    public interface IAppleExtensions : IStoreExtension
+    public interface IAppleExtensions
     {
         void RestoreTransactions(Action<bool> callback);
     }
 
     public interface IExtensionProvider
     {
-        T GetExtension<T>() where T : IStoreExtension;
+        T GetExtension<T>();
     }
 
     public class ProductDefinition
     {
-        public ProductDefinition(string id, string storeSpecificId)
-        {
-            this.id = id;
-            this.storeSpecificId = storeSpecificId;
-        }
-
-        public string id { get; private set; }
-        public string storeSpecificId { get; private set; }
+        public string id { get; internal set; }
+        public string storeSpecificId { get; internal set; }
     }
 
     public class Product
     {
-        internal Product(ProductDefinition definition)
-        {
-            this.definition = definition;
-        }
-
-        public ProductDefinition definition { get; private set; }
-        public bool availableToPurchase { get { return true; } }
+        public ProductDefinition definition { get; internal set; }
+        public bool availableToPurchase { get; } = true;
     }
 
     public class ProductCollection
     {
-        private readonly Product[] _products;
+        internal List<Product> all = new List<Product>();
 
-        internal ProductCollection(Product[] products)
-        {
-            _products = products;
-        }
-
-        /// <summary>Null for an id the builder never added.</summary>
         public Product WithID(string id)
         {
-            return _products.FirstOrDefault(p => p.definition.id == id);
+            return all.Find(p => p.definition.id == id);
         }
     }
 
     public class PurchaseEventArgs
     {
-        internal PurchaseEventArgs(Product purchasedProduct)
-        {
-            this.purchasedProduct = purchasedProduct;
-        }
-
-        public Product purchasedProduct { get; private set; }
+        public Product purchasedProduct { get; internal set; }
     }
 
     public class StandardPurchasingModule
     {
-        private static readonly StandardPurchasingModule _instance = new StandardPurchasingModule();
-
         public static StandardPurchasingModule Instance()
         {
-            return _instance;
+            return new StandardPurchasingModule();
         }
     }
 
     public class ConfigurationBuilder
     {
-        internal readonly List<ProductDefinition> products = new List<ProductDefinition>();
+        internal Store store = new Store();
 
         public static ConfigurationBuilder Instance(StandardPurchasingModule first)
         {
@@ -137,84 +94,58 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            products.RemoveAll(p => p.id == id);
-            products.Add(new ProductDefinition(id, id));
+            store.products.all.Add(new Product { definition = new ProductDefinition { id = id, storeSpecificId = id } });
             return this;
         }
     }
 
     public static class UnityPurchasing
     {
-        internal static bool paymentApproved;
-
-        /// <summary>
-        /// Stand-in only, for tests: while approved, a purchase is paid and reaches ProcessPurchase;
-        /// otherwise the store answers unpaid (OnPurchaseFailed with PaymentDeclined).
-        /// </summary>
+        // Stand-in only, for tests.
         public static void SetPaymentApprovedForTests(bool approved)
         {
-            paymentApproved = approved;
+            Store.paid = approved;
         }
 
-        /// <summary>Answers at once: OnInitialized with the added products, or OnInitializeFailed when there are none.</summary>
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
-            if (builder.products.Count == 0)
-            {
-                listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
-                return;
-            }
-            var store = new Store(listener, builder.products.Select(d => new Product(d)).ToArray());
-            listener.OnInitialized(store, store);
+            builder.store.listener = listener;
+            listener.OnInitialized(builder.store, builder.store);
+        }
+    }
+
+    internal class Store : IStoreController, IExtensionProvider, IAppleExtensions
+    {
+        public static bool paid;
+        public IStoreListener listener;
+
+        public ProductCollection products { get; } = new ProductCollection();
+
+        public void InitiatePurchase(string productId)
+        {
+            InitiatePurchase(products.WithID(productId));
         }
 
-        private class Store : IStoreController, IExtensionProvider, IAppleExtensions
+        public void InitiatePurchase(Product product)
         {
-            private readonly IStoreListener _listener;
-
-            public Store(IStoreListener listener, Product[] products)
+            if (product != null && paid)
             {
-                _listener = listener;
-                this.products = new ProductCollection(products);
+                listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product });
             }
-
-            public ProductCollection products { get; private set; }
-
-            public void InitiatePurchase(string productId)
+            else if (product != null)
             {
-                Product product = products.WithID(productId);
-                if (product == null)
-                {
-                    Debug.LogWarning("Unable to purchase unknown product with id: " + productId);
-                }
-                InitiatePurchase(product);
+                listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
             }
+        }
 
-            public void InitiatePurchase(Product product)
-            {
-                if (product == null)
-                {
-                    Debug.Log("Trying to purchase null Product");
-                    return;
-                }
-                if (!paymentApproved)
-                {
-                    _listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
-                    return;
-                }
-                _listener.ProcessPurchase(new PurchaseEventArgs(product));
-            }
+        public T GetExtension<T>()
+        {
+            return (T)(object)this;
+        }
 
-            public T GetExtension<T>() where T : IStoreExtension
-            {
-                return this is T extension ? extension : default(T);
-            }
-
-            /// <summary>Nothing was bought through this store before it started, so there is nothing to restore.</summary>
-            public void RestoreTransactions(Action<bool> callback)
-            {
-                callback(true);
-            }
+        public void RestoreTransactions(Action<bool> callback)
+        {
+            callback(true);
         }
     }
 }

@@ -106,6 +106,7 @@ return H
         readonly List<CustomLoader> loaders = new List<CustomLoader>();
         readonly List<int> releases = new List<int>();
         bool disposed;
+        int depth; // Lua calls in progress: a Dispose inside one closes the state once the outermost returns
 
         public LuaTable Global { get; }
 
@@ -161,17 +162,25 @@ return H
                 main.RawGetInteger(LuaRegistry.Index, env.reference);
                 main.SetUpValue(-2, 1);
             }
-            if (main.PCall(0, -1, 0) != LuaStatus.OK)
+            depth++;
+            try
             {
-                throw Error(top);
+                if (main.PCall(0, -1, 0) != LuaStatus.OK)
+                {
+                    throw Error(top);
+                }
+                object[] results = new object[main.GetTop() - top];
+                for (int i = 0; i < results.Length; i++)
+                {
+                    results[i] = translator.GetObject(L, top + 1 + i, typeof(object));
+                }
+                main.SetTop(top);
+                return results;
             }
-            object[] results = new object[main.GetTop() - top];
-            for (int i = 0; i < results.Length; i++)
+            finally
             {
-                results[i] = translator.GetObject(L, top + 1 + i, typeof(object));
+                LeaveCall();
             }
-            main.SetTop(top);
-            return results;
         }
 
         /// <summary>Loaders are asked in order by require, before Lua's own searchers for files.</summary>
@@ -206,8 +215,20 @@ return H
                 return;
             }
             disposed = true;
-            main.Close();
-            ObjectTranslatorPool.Instance.Remove(L);
+            if (depth == 0)
+            {
+                main.Close();
+                ObjectTranslatorPool.Instance.Remove(L);
+            }
+        }
+
+        void LeaveCall()
+        {
+            if (--depth == 0 && disposed)
+            {
+                disposed = false;
+                Dispose();
+            }
         }
 
         internal void ReleaseLater(int reference)
@@ -244,12 +265,21 @@ return H
             {
                 translator.Push(L, arg);
             }
-            if (main.PCall(args.Length, 1, 0) != LuaStatus.OK)
+            object result;
+            depth++;
+            try
             {
-                throw Error(top);
+                if (main.PCall(args.Length, 1, 0) != LuaStatus.OK)
+                {
+                    throw Error(top);
+                }
+                result = returnType == typeof(void) ? null : translator.GetObject(L, -1, returnType);
+                main.SetTop(top);
             }
-            object result = returnType == typeof(void) ? null : translator.GetObject(L, -1, returnType);
-            main.SetTop(top);
+            finally
+            {
+                LeaveCall();
+            }
             if (result == null && returnType.IsValueType && returnType != typeof(void))
             {
                 result = Activator.CreateInstance(returnType);
