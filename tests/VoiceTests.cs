@@ -20,7 +20,11 @@ public class VoiceTests
     {
         Voice();
         Assert.Contains("LUA: OnJoinRoomSucc\tr1\t1", Game.Lua("W:JoinRoom('r1')"));
-        Assert.Equal("LUA: 0\n", Game.Lua("W:OpenMic() W:OpenSpeaker() W:SetVoiceMode('realTime') W:CloseMic() W:CloseSpeaker() W:SetVoiceMode('m') print(CS.GVoiceObj.Instance:OpenMic())"));
+        var engine = GCloudVoice.GetEngine();
+        Game.Lua("W:OpenMic() W:CloseMic() W:OpenSpeaker() W:SetVoiceMode('realTime')");
+        Assert.True(!engine.MicOpen && engine.SpeakerOpen && engine.Mode == GCloudVoiceMode.RealTime);
+        Assert.Equal("LUA: 0\n", Game.Lua("W:CloseSpeaker() W:SetVoiceMode('m') print(CS.GVoiceObj.Instance:OpenMic())"));
+        Assert.True(engine.MicOpen && !engine.SpeakerOpen && engine.Mode == GCloudVoiceMode.Messages);
         Assert.Contains("LUA: OnQuitRoomSucc", Game.Lua("W:QuitRoom('r1')"));
         Assert.Contains("LUA: OnJoinRoomSucc\tFail\t0", Game.Lua("W:JoinRoom('')"));
     }

@@ -43,9 +43,9 @@ namespace gcloud_voice
         private string _recordingPath;
         private string _playingPath;
 
+        private bool _paused;
+
         // Stand-in only, for tests.
-        public bool Initialized { get; private set; }
-        public bool Paused { get; private set; }
         public GCloudVoiceMode Mode { get; private set; }
         public bool MicOpen { get; private set; }
         public bool SpeakerOpen { get; private set; }
@@ -57,13 +57,12 @@ namespace gcloud_voice
 
         public int Init()
         {
-            Initialized = true;
             return 0;
         }
 
         public int Poll()
         {
-            for (int n = Paused ? 0 : _completions.Count; n > 0; n--)
+            for (int n = _paused ? 0 : _completions.Count; n > 0; n--)
             {
                 _completions.Dequeue()();
             }
@@ -72,13 +71,13 @@ namespace gcloud_voice
 
         public int Pause()
         {
-            Paused = true;
+            _paused = true;
             return 0;
         }
 
         public int Resume()
         {
-            Paused = false;
+            _paused = false;
             return 0;
         }
 
