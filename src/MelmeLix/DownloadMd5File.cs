@@ -15,7 +15,7 @@ namespace MelmeLix
 
         public DownloadMd5File(string url, string md5FileName, Action<DownloadStatus, List<MD5Data>> callback)
         {
-            WWWManager.Instance.StartCoroutine(WWWManager.Instance.DownloadText(url, 3, 1, text =>
+            WWWManager.Instance.DownloadText(url, 3, 1, text =>
             {
                 if (text == null)
                 {
@@ -45,7 +45,7 @@ namespace MelmeLix
                     }
                 }
                 callback(DownloadStatus.Done, different);
-            }));
+            });
         }
 
         private static string LocalMD5FilePath

@@ -15,7 +15,7 @@ namespace MelmeLix
 
         public DownloadVersionFile(string url, int tryCount, int retryDelay, Action<VersionResType, AppVersion> callback)
         {
-            WWWManager.Instance.StartCoroutine(WWWManager.Instance.DownloadText(url, tryCount, retryDelay, text =>
+            WWWManager.Instance.DownloadText(url, tryCount, retryDelay, text =>
             {
                 if (text == null)
                 {
@@ -30,7 +30,7 @@ namespace MelmeLix
                 }
                 downloadedText = text;
                 callback(VersionResType.Different, version);
-            }));
+            });
         }
 
         private static string LocalVersionPath

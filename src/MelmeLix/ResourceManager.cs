@@ -16,6 +16,11 @@ namespace MelmeLix
         public void AddAssetBundle(AssetBundle bundle)
         {
             assetBundles[bundle.name] = bundle;
+            MapAssets(bundle);
+        }
+
+        private void MapAssets(AssetBundle bundle)
+        {
             foreach (var assetName in bundle.GetAllAssetNames())
             {
                 assetsMap[assetName] = bundle.name;
@@ -48,10 +53,7 @@ namespace MelmeLix
             assetsMap.Clear();
             foreach (var bundle in assetBundles.Values)
             {
-                foreach (var assetName in bundle.GetAllAssetNames())
-                {
-                    assetsMap[assetName] = bundle.name;
-                }
+                MapAssets(bundle);
             }
         }
 

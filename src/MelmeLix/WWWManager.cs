@@ -62,7 +62,12 @@ namespace MelmeLix
         /// <summary>
         /// Downloads url as text: up to tryCount tries, retryDelay seconds apart; null when every try failed.
         /// </summary>
-        public IEnumerator DownloadText(string url, int tryCount, float retryDelay, Action<string> callback)
+        public void DownloadText(string url, int tryCount, float retryDelay, Action<string> callback)
+        {
+            StartCoroutine(DownloadTextTries(url, tryCount, retryDelay, callback));
+        }
+
+        private IEnumerator DownloadTextTries(string url, int tryCount, float retryDelay, Action<string> callback)
         {
             for (int i = 0; i < tryCount; i++)
             {
