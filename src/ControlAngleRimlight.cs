@@ -39,6 +39,11 @@ public class ControlAngleRimlight : MonoBehaviour
 
     }
 
+    void OnDestroy()
+    {
+        Destroy(mat);
+    }
+
     void OnEnable()
     {
 

@@ -80,5 +80,6 @@ public class ErrUploader : MonoBehaviour
         {
             print("upload err ok!");
         }
+        www.Dispose();
     }
 }

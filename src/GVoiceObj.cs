@@ -235,6 +235,10 @@ public class GVoiceObj : MonoBehaviour
 	// 开始录音
 	public void StartRecording(string fileName)
 	{
+		if (!_voiceEnabled) {
+			return;
+		}
+		
       	// Recording, upload, play and download all resolve the file under temporaryCachePath, so
       	// the same bare name works in each call.
       	_gcloudEngine.StartRecording (Application.temporaryCachePath + "/" + fileName);
@@ -242,27 +246,47 @@ public class GVoiceObj : MonoBehaviour
 
 	public void StopRecording()
 	{
+		if (!_voiceEnabled) {
+			return;
+		}
+		
         _gcloudEngine.StopRecording ();
 	}
 
 	public void UploadRecording(string fileName)
 	{
+		if (!_voiceEnabled) {
+			return;
+		}
+		
         _gcloudEngine.UploadRecordedFile (Application.temporaryCachePath + "/" + fileName, 5000);
 	}
 	
 	// 播放录音文件
 	public void PlayRecordFile(string fileName)
 	{
+		if (!_voiceEnabled) {
+			return;
+		}
+		
         _gcloudEngine.PlayRecordedFile (Application.temporaryCachePath + "/" + fileName);
 	}
 
 	public void StopPlayRecordFile()
 	{
+		if (!_voiceEnabled) {
+			return;
+		}
+		
         _gcloudEngine.StopPlayFile ();
 	}
 
 	public void DownloadFile(string fileName)
 	{
+		if (!_voiceEnabled) {
+			return;
+		}
+		
         // The file id is used both as the remote key and as the local file name, which matches the
         // name an upload leaves on disk.
         _gcloudEngine.DownloadRecordedFile (fileName, Application.temporaryCachePath + "/" + fileName, 5000);
@@ -270,6 +294,10 @@ public class GVoiceObj : MonoBehaviour
 	
 	public void ApplyMessageKey()
 	{
+		if (!_voiceEnabled) {
+			return;
+		}
+		
         _gcloudEngine.ApplyMessageKey (15000);
 	}
 

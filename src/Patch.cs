@@ -218,6 +218,7 @@ public class Patch : MonoBehaviour
             Debug.Log(webReqeust.error);
             DownloadVersionCompleted(VersionResType.DownloadFail);
         }
+        webReqeust.Dispose();
     }
 
     private void QuitGame()
@@ -552,6 +553,7 @@ public class Patch : MonoBehaviour
             yield return request;
             if (request.isDone)
                 File.WriteAllBytes(outFile, request.bytes);
+            request.Dispose();
             yield return 0;
         }
         else File.Copy(inFile, outFile, true);

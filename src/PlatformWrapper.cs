@@ -76,10 +76,12 @@ public class PlatformWrapper : MonoBehaviour {
         if (!string.IsNullOrEmpty(www.error))
         {
             Debug.Log("---------token error WWW:-------------" + www.error);
+            www.Dispose();
             _tokenInfoCallBack("network error", String.Empty, string.Empty);
             yield break;
         }
         string result = www.text;
+        www.Dispose();
         LoginInfo info = JsonUtility.FromJson<LoginInfo>(result);
         if (info.errmsg != null)
         {
@@ -507,7 +509,8 @@ public class PlatformWrapper : MonoBehaviour {
             Options = new ZXing.QrCode.QrCodeEncodingOptions
             {
                 Height = height,
-                Width = width
+                Width = width,
+                CharacterSet = "UTF-8"
             }
         };
         //文字作为参数转换成一个二维数组， image是一张有应数据的图片
@@ -530,7 +533,7 @@ public class PlatformWrapper : MonoBehaviour {
         //读取二维码内容
         var result = reader.Decode(tex.GetPixels32(), 
             tex.width, tex.height);
-        return result.Text;
+        return result == null ? null : result.Text;
     }
 
     #endregion
@@ -572,6 +575,7 @@ public class PlatformWrapper : MonoBehaviour {
             Debug.Log("upload fail : " + upload.error);
             _uploadZzImgCallback(1);
         }
+        upload.Dispose();
     }
 
     public void UploadPlayerZzImag(string userId, byte[] tex)

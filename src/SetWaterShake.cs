@@ -25,4 +25,9 @@ public class SetWaterShake : MonoBehaviour
             image.material = mat;
         }
     }
+
+    void OnDestroy()
+    {
+        Destroy(mat);
+    }
 }

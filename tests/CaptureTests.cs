@@ -57,9 +57,9 @@ public class CaptureTests
     {
         Game.Boot();
         string output = Game.Lua(Setup + "img = CS.UnityEngine.GameObject('i'):AddComponent(typeof(CS.UnityEngine.UI.Image)) " +
-            "for _, s in ipairs({'room 12345', 'http://a.b/j?id=7&x=1'}) do local t = pw:GenQrTexture(s) " +
+            "for _, s in ipairs({'room 12345', '房间 7', 'http://a.b/j?id=7&x=1'}) do local t = pw:GenQrTexture(s) " +
             "img.overrideSprite = CS.UnityEngine.Sprite.Create(t, CS.UnityEngine.Rect(0, 0, 256, 256), CS.UnityEngine.Vector2(0.5, 0.5)) " +
             "print(t.width, t.height, pw:GetContentFromQr(img)) end");
-        Assert.Equal("LUA: 256\t256\troom 12345\nLUA: 256\t256\thttp://a.b/j?id=7&x=1\n", output);
+        Assert.Equal("LUA: 256\t256\troom 12345\nLUA: 256\t256\t房间 7\nLUA: 256\t256\thttp://a.b/j?id=7&x=1\n", output);
     }
 }

@@ -46,7 +46,8 @@ public class VoiceTests
     public void VoiceStaysOffOffMobileAndWaitsWhileTheAppIsPaused()
     {
         Voice(RuntimePlatform.LinuxPlayer);
-        Assert.Equal("LUA: 0\n", Game.Lua("W:JoinRoom('r1') print(CS.GVoiceObj.Instance:OpenMic())") + Game.Lua("CS.GVoiceObj.Instance:OnApplicationPause(true)"));
+        Assert.Equal("LUA: 0\n", Game.Lua("W:JoinRoom('r1') W:ApplyMessageKey() W:StartRecording('a.amr') W:StopRecording() W:UploadRecording('a.amr') " +
+            "W:DownloadFile('a') W:PlayRecordFile('a') W:StopPlayRecordFile() print(CS.GVoiceObj.Instance:OpenMic())") + Game.Lua("CS.GVoiceObj.Instance:OnApplicationPause(true)"));
         Voice();
         Game.Lua("W:SetVoiceMode('realTime')");
         Game.Capture(() => Engine.ApplicationPause(true));

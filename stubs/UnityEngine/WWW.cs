@@ -1,5 +1,6 @@
 // Stand-in for Unity's WWW and WWWForm over HttpClient: a GET, or a POST of the form; a plain path or file://
 // URL reads the file. A coroutine that yields a WWW waits until it is done.
+using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -9,9 +10,9 @@ using UnityEngine.Networking;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
-        readonly Task<WebResult> task;
+        Task<WebResult> task;
 
         public WWW(string url)
         {
@@ -65,6 +66,12 @@ namespace UnityEngine
                 }
                 return r.Status >= 200 && r.Status < 300 ? null : (r.Status + " " + r.Reason).Trim();
             }
+        }
+
+        /// <summary>Lets go of the answer; the WWW is not to be read after this.</summary>
+        public void Dispose()
+        {
+            task = null;
         }
     }
 

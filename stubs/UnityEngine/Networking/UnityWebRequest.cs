@@ -1,4 +1,5 @@
 // Stand-in for Unity's UnityEngine.Networking.UnityWebRequest (Unity 5 form: Send, isError) over HttpClient.
+using System;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
@@ -6,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         readonly string url;
         byte[] body;
@@ -47,6 +48,13 @@ namespace UnityEngine.Networking
         public static UnityWebRequest Put(string url, string bodyData)
         {
             return new UnityWebRequest(url, "PUT") { body = Encoding.UTF8.GetBytes(bodyData) };
+        }
+
+        /// <summary>Lets go of the answer and the body received.</summary>
+        public void Dispose()
+        {
+            task = null;
+            downloadHandler.data = null;
         }
 
         public AsyncOperation Send()
