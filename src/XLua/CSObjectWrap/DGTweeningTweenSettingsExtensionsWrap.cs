@@ -11,8 +11,6 @@ namespace XLua.CSObjectWrap
     /// </summary>
     public class DGTweeningTweenSettingsExtensionsWrap 
     {
-        static XLua.LuaDLL.lua_CSFunction uf;
-        
         public DGTweeningTweenSettingsExtensionsWrap()
         {
         }
@@ -24,9 +22,9 @@ namespace XLua.CSObjectWrap
             Utils.EndObjectRegister(typeof(DG.Tweening.TweenSettingsExtensions), L, translator, null, null, null, null, null);
             
             Utils.BeginClassRegister(typeof(DG.Tweening.TweenSettingsExtensions), L, __CreateInstance, 1, 0, 0);
-            // The -4 index targets the class table pushed by BeginClassRegister, whose count of 1
+            // CLS_IDX targets the class table pushed by BeginClassRegister, whose count of 1
             // reserves this one field.
-            Utils.RegisterObject(L, translator, -4, "UnderlyingSystemType", typeof(DG.Tweening.TweenSettingsExtensions));
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "UnderlyingSystemType", typeof(DG.Tweening.TweenSettingsExtensions));
             
             Utils.EndClassRegister(typeof(DG.Tweening.TweenSettingsExtensions), L, translator);
         }

@@ -17,9 +17,6 @@ namespace XLua.CSObjectWrap
 {
     public class PatchWrap
     {
-        static LuaCSFunction cachedFunction1 = null, cachedFunction2 = null;
-        static LuaCSFunction cachedFunction3 = null, cachedFunction4 = null;
-        
         
         public static void __Register(RealStatePtr L)
         {
