@@ -133,7 +133,7 @@ public class Patch : MonoBehaviour
             GameUtility.CheckFileAndCreateDirWhenNeeded(outFile);
             yield return AsyncCopyFile(inFile, outFile);
 
-            var progress = (float)(++extractCount) / (float)filesLength;
+            var progress = (float)(++extractCount) / filesLength;
             SetExtractProgress(progress);
         }
 
@@ -516,7 +516,7 @@ public class Patch : MonoBehaviour
             {
                 yield return null;
             }
-            var progress = (float)(++loadCount) / (float)count;
+            var progress = (float)(++loadCount) / count;
             SetLoadAssetBundleProgress(progress);
         }
 
